@@ -35,7 +35,7 @@ namespace BeatSaber.Settings
             }
 
             settings.misc.language = mainSettings.language;
-            settings.misc.pauseButtonResponse = !(mainSettings.pauseButtonPressDurationLevel == 0) ? MiscSettings.ResponseLevel.Hold : MiscSettings.ResponseLevel.Immediate;
+            settings.misc.pauseButtonResponse = !(mainSettings.pauseButtonPressDurationLevel == 0) ? MiscSettings.ResponseLevel.Long : MiscSettings.ResponseLevel.Instant;
 
             if (graphicSettings.performancePresetKey == "Custom" && graphicSettings.customPreset != null)
             {
