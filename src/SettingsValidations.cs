@@ -23,7 +23,7 @@ namespace BeatSaber.Settings {
 				settings.quality.mirror = mirrorQuality;
 			}
 
-			settings.quest = SettingPresets.kQuest3.quest;
+			settings.quest = SettingPresets.kQuest2.quest;
 		}
 		public static void AdjustQuest3(ref Settings settings) {
 			AdjustSettings(ref settings, SettingPresets.kQuest3.audio.latency);
@@ -129,7 +129,7 @@ namespace BeatSaber.Settings {
 		}
 
 		private static int Pick(int value, int min, int max) {
-			return (int) math.round(math.round(math.saturate((value - min) / (float) (max - min)))) * (max - min) + min;
+			return (int) math.round(math.saturate((value - min) / (float) (max - min))) * (max - min) + min;
 		}
 	}
 }
