@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
 using System.Text;
-using Unity.Mathematics;
-using static BeatSaber.Settings.QualitySettings;
 
 namespace BeatSaber.Settings
 {
@@ -56,7 +54,7 @@ namespace BeatSaber.Settings
 			AppendProperty(text, "audio.override_latency", settings.audio.overrideLatency);
 
 			AppendProperty(text, "misc.region", settings.misc.region);
-			AppendProperty(text, "misc.language", settings.misc.language?.ToString() ?? string.Empty);
+			AppendProperty(text, "misc.language", settings.misc.language ?? string.Empty);
 			AppendProperty(text, "misc.pause_button_response", settings.misc.pauseButtonResponse.ToString());
 
 			AppendProperty(text, "quality.render_viewport_scale", settings.quality.renderViewportScale);
