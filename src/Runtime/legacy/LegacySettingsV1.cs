@@ -100,7 +100,7 @@ namespace BeatSaber.Settings
 
             if (!string.IsNullOrEmpty(language))
             {
-                settings.misc.language = language ?? string.Empty;
+                settings.misc.language = language;
             }
             settings.misc.pauseButtonResponse = (MiscSettings.ResponseLevel)pauseButtonPressDurationLevel;
 
@@ -125,7 +125,7 @@ namespace BeatSaber.Settings
             settings.customServer.forceGameLiftEnvironment = forceGameLiftServerEnvironment;
             if (!string.IsNullOrEmpty(customServerHostName))
             {
-                settings.customServer.hostName = customServerHostName ?? string.Empty;
+                settings.customServer.hostName = customServerHostName;
             }
 
             settings.performanceTools.recordFps = enableFPSRecorder;
