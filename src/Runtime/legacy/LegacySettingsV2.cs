@@ -1,6 +1,5 @@
 using System;
 using Unity.Mathematics;
-using static BeatSaber.Settings.LegacySettingsV2;
 
 namespace BeatSaber.Settings
 {
@@ -35,7 +34,7 @@ namespace BeatSaber.Settings
             }
 
             settings.misc.language = mainSettings.language;
-            settings.misc.pauseButtonResponse = !(mainSettings.pauseButtonPressDurationLevel == 0) ? MiscSettings.ResponseLevel.Long : MiscSettings.ResponseLevel.Instant;
+            settings.misc.pauseButtonResponse = mainSettings.pauseButtonPressDurationLevel != 0 ? MiscSettings.ResponseLevel.Long : MiscSettings.ResponseLevel.Instant;
 
             if (graphicSettings.performancePresetKey == "Custom" && graphicSettings.customPreset != null)
             {
@@ -127,7 +126,7 @@ namespace BeatSaber.Settings
         {
             public string language = "en";
             public int pauseButtonPressDurationLevel;
-            public float3 roomCenter = new float3(0, 0, 0);
+            public float3 roomCenter = float3.zero;
             public float roomRotation;
             public bool hapticFeedback = true;
             public bool createScreenshotDuringTheGame;
@@ -156,15 +155,15 @@ namespace BeatSaber.Settings
             public float rotationSmooth = 4;
             public float positionSmooth = 4;
             public float3 thirdPersonPosition = new float3(0, 1.5f, -1.5f);
-            public float3 thirdPersonEulerAngles = new float3(0, 0, 0);
+            public float3 thirdPersonEulerAngles = float3.zero;
             public bool thirdPersonEnabled;
         }
 
         [Serializable]
         public class ControllerSettings
         {
-            public float3 rotationOffset = new float3(0, 0, 0);
-            public float3 positionOffset = new float3(0, 0, 0);
+            public float3 rotationOffset = float3.zero;
+            public float3 positionOffset = float3.zero;
         }
 
         [Serializable]
